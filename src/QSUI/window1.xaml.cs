@@ -642,7 +642,7 @@ namespace QSUI
                         Status.Text = Status.Text + "BlueTooth";
                     }
 
-                    if ((Tempbits[bitNum2] == true) && (Tempbits[bitNum1] == true))
+                    if ((Tempbits[bitNum2] == true) && ((Tempbits[bitNum0] == true) || (Tempbits[bitNum1] == true)))
                     {
                         Status.Text = Status.Text + ", ";
                     }
