@@ -76,8 +76,8 @@ namespace QSUI
         [DllImport("LaunchPnlSupport.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern bool GetSwitchStatus(ref byte bStatus);
 
-        [DllImport("kernel32.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern bool Wow64DisableWow64FsRedirection(IntPtr RedirectPointer);
+        [DllImport("kernel32.dll")]
+        public static extern bool Wow64DisableWow64FsRedirection(ref IntPtr RedirectPointer);
 
         //END OF DLLIMPORTS    
         public string s_gParms = "";
@@ -926,7 +926,7 @@ namespace QSUI
                 // For a 32-bit process on 64-bit Windows, the System folder is redirected, so
                 // File.Exists can miss mblctr.exe. Redirection is turned off before retrying the
                 // same path.
-                Wow64DisableWow64FsRedirection(RedirectPointer);
+                Wow64DisableWow64FsRedirection(ref RedirectPointer);
                 try
                 {
                     ProcessStartInfo l_ProcessInfo = new ProcessStartInfo(l_FilePath, "/open");
