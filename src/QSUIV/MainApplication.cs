@@ -25,7 +25,7 @@ namespace QSUIV
 			{
 				// The automatic sizing should only be done if the application is
 				// not an xbap.  If it is, then the browser dictates sizing.
-				this.MainWindow.SizeToContent = SizeToContent.Manual;
+				this.MainWindow.SizeToContent = SizeToContent.WidthAndHeight;
 			}
 
 			// Content that is not a FrameworkElement, such as plain text, gets no size reset or
