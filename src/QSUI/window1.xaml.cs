@@ -944,13 +944,13 @@ namespace QSUI
         private void Fadeout(object sender, RoutedEventArgs e)
         {
             ReturnToMCrect.Opacity = .5;
-            ReturnToMClink.FontWeight.Equals(200);
+            ReturnToMClink.FontWeight = FontWeight.FromOpenTypeWeight(200);
             ReturnToMClink.Foreground = Brushes.Khaki;
         }
         private void Fadein(object sender, RoutedEventArgs e)
         {
             ReturnToMCrect.Opacity = 1;
-            ReturnToMClink.FontWeight.Equals(500);
+            ReturnToMClink.FontWeight = FontWeight.FromOpenTypeWeight(500);
             ReturnToMClink.Foreground = Brushes.White;
         }
 
