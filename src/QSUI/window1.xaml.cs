@@ -1044,6 +1044,7 @@ namespace QSUI
                 { }
                 return 0;
             }
+            key.Close();
             return setting;
         }
 
