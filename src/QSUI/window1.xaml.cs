@@ -852,7 +852,7 @@ namespace QSUI
                 {
                     string ProcessorArchitecture64bit = Environment.GetEnvironmentVariable("PROGRAMW6432");
 
-                    theapp = ThisPath + "NicConfigSvcDlg.exe";
+                    theapp = ThisPath.Replace(s_gProgramFilesPath, ProcessorArchitecture64bit) + "NicConfigSvcDlg.exe";
 
                 }
                 try
