@@ -83,10 +83,10 @@ namespace QSUI
         public string s_gParms = "";
         static public string s_gProgramFilesPath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
         static public string s_gSystem32Path = Environment.GetFolderPath(Environment.SpecialFolder.System);
-        static public string s_gapplocaldata = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+        static public string s_gapplocaldata = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
         /// <summary>
-        /// Sits in the all-users application data folder, so every user and session reads and
-        /// writes the same file.
+        /// Sits in the user's local application data folder, so each user reads and writes a file
+        /// of their own.
         /// </summary>
         static public string QSPath = s_gapplocaldata + "\\QuickSet.xml";
 
