@@ -107,13 +107,13 @@ namespace QSUI
         public bool StatusOkToCall = true;
         private OuterGlowBitmapEffect GoldGlow = new OuterGlowBitmapEffect();
         private System.Windows.Media.Color GoldColor = new System.Windows.Media.Color();
-        private static bool RunningInstance = false;
+        private static bool FirstInstance = false;
         /// <summary>
-        /// RunningInstance receives createdNew, so it is true only in the process that created this
+        /// FirstInstance receives createdNew, so it is true only in the process that created this
         /// named mutex. A second copy exits in the constructor before any window is built. The
         /// static field keeps the mutex referenced for the life of the process.
         /// </summary>
-        private static System.Threading.Mutex mutex = new Mutex(false, "Local\\MyAppName", out RunningInstance);
+        private static System.Threading.Mutex mutex = new Mutex(false, "Local\\MyAppName", out FirstInstance);
         private bool ShowAllOptions = false;
         private string ThisPath = System.Windows.Forms.Application.StartupPath.ToString() + "\\";
 
@@ -132,7 +132,7 @@ namespace QSUI
         public Window1()
         {
 
-            if (RunningInstance)
+            if (FirstInstance)
             {
                 InitializeComponent();
             }
@@ -620,33 +620,33 @@ namespace QSUI
             // BlueTooth", and 7 adds the mobile broadband text after a second comma.
             BitVector32 Tempbits = new BitVector32((int)SwitchStatus);
           
-            int bitNum0 = BitVector32.CreateMask(0);       //wifi
-            int bitNum1 = BitVector32.CreateMask(1);       //bt
-            int bitNum2 = BitVector32.CreateMask(2);       //wwan
+            int WiFiMask = BitVector32.CreateMask(0);       //wifi
+            int BlueToothMask = BitVector32.CreateMask(1);       //bt
+            int MobileBBMask = BitVector32.CreateMask(2);       //wwan
 
             if (IsOkay == true)
             {
-                if ((Tempbits[bitNum0] == true) || (Tempbits[bitNum1] == true) || (Tempbits[bitNum2] == true))
+                if ((Tempbits[WiFiMask] == true) || (Tempbits[BlueToothMask] == true) || (Tempbits[MobileBBMask] == true))
                 {
-                    if (Tempbits[bitNum0] == true)
+                    if (Tempbits[WiFiMask] == true)
                     {
                         Status.Text = Status.Text + "Wi-Fi";
                     }
-                    if ((Tempbits[bitNum0] == true) && (Tempbits[bitNum1] == true))
+                    if ((Tempbits[WiFiMask] == true) && (Tempbits[BlueToothMask] == true))
                     {
                         Status.Text = Status.Text + ", ";
                     }
 
-                    if (Tempbits[bitNum1] == true)
+                    if (Tempbits[BlueToothMask] == true)
                     {
                         Status.Text = Status.Text + "BlueTooth";
                     }
 
-                    if ((Tempbits[bitNum2] == true) && ((Tempbits[bitNum0] == true) || (Tempbits[bitNum1] == true)))
+                    if ((Tempbits[MobileBBMask] == true) && ((Tempbits[WiFiMask] == true) || (Tempbits[BlueToothMask] == true)))
                     {
                         Status.Text = Status.Text + ", ";
                     }
-                    if (Tempbits[bitNum2] == true)
+                    if (Tempbits[MobileBBMask] == true)
                     {
                         Status.Text = Status.Text + LocRM.GetString("IDS_QSUI_MobileBB");
                         // The smaller font makes room for the longer text. RightSideFadeOut
@@ -850,9 +850,9 @@ namespace QSUI
             {
                 if (System.IO.File.Exists(theapp) == false)
                 {
-                    string ProcessorArchitecture64bit = Environment.GetEnvironmentVariable("PROGRAMW6432");
+                    string ProgramFiles64bitPath = Environment.GetEnvironmentVariable("PROGRAMW6432");
 
-                    theapp = ThisPath.Replace(s_gProgramFilesPath, ProcessorArchitecture64bit) + "NicConfigSvcDlg.exe";
+                    theapp = ThisPath.Replace(s_gProgramFilesPath, ProgramFiles64bitPath) + "NicConfigSvcDlg.exe";
 
                 }
                 try
@@ -987,7 +987,7 @@ namespace QSUI
 
         public int RegCount()
         {
-            RegistryKey SIDKey = Registry.LocalMachine;
+            RegistryKey LocalMachineKey = Registry.LocalMachine;
             string KeyPath = "SOFTWARE\\Torritix Computer Corporation\\QuickSet\\SelectedFeatures\\";
 
             // A missing key gives a count of 0.
@@ -1005,7 +1005,7 @@ namespace QSUI
                 try
                 {
                     key.Close();
-                    SIDKey.Close();
+                    LocalMachineKey.Close();
                 }
                 catch
                 { }
@@ -1023,8 +1023,8 @@ namespace QSUI
 
             string KeyPath = "SOFTWARE\\Torritix Computer Corporation\\QuickSet\\SelectedFeatures\\";
 
-            RegistryKey SIDKey = Registry.LocalMachine;
-            RegistryKey key = SIDKey.OpenSubKey(KeyPath);
+            RegistryKey LocalMachineKey = Registry.LocalMachine;
+            RegistryKey key = LocalMachineKey.OpenSubKey(KeyPath);
 
             int setting = 0;
             try
@@ -1037,7 +1037,7 @@ namespace QSUI
             {
                 try
                 {
-                    SIDKey.Close();
+                    LocalMachineKey.Close();
                     key.Close();
                 }
                 catch
