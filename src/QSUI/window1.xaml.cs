@@ -115,7 +115,7 @@ namespace QSUI
         /// </summary>
         private static System.Threading.Mutex mutex = new Mutex(false, "Local\\MyAppName", out FirstInstance);
         private bool ShowAllOptions = false;
-        private string ThisPath = System.Windows.Forms.Application.StartupPath.ToString() + "\\";
+        private string ThisPath = System.Windows.Forms.Application.StartupPath + "\\";
 
         public void Localizer()
         {
@@ -302,8 +302,7 @@ namespace QSUI
 
         private void CheckCommandLineParamaters()
         {
-            int NumArgs = 0;
-            NumArgs = Environment.GetCommandLineArgs().Length;
+            int NumArgs = Environment.GetCommandLineArgs().Length;
             if (NumArgs > 1)    //has parameters
             {
                 // Only the first argument is read. A category must match "Network", "Display" or
@@ -352,10 +351,8 @@ namespace QSUI
             // the left, at the link's top margin.
             if (Link1.Text.Length > 0)
             {
-                int X = 15;
-                int Y = 0;
                 KCdot.Visibility = Visibility.Visible;
-                KCdot.Margin = new Thickness(X, Feature.Margin.Top + Y, 0, 0);
+                KCdot.Margin = new Thickness(15, Feature.Margin.Top, 0, 0);
             }
         }
 
@@ -491,7 +488,7 @@ namespace QSUI
                 TempString = LocationString.ToString();
                 if (IsOkay == true)
                 {
-                    if (TempString.ToString() != "")
+                    if (TempString != "")
                     {
                         Status.Text = LocRM.GetString("IDS_QSUI_LocationProfiler_Status") + " " + TempString + "\n";
                     }
@@ -618,7 +615,7 @@ namespace QSUI
 
             // Only bits 0 to 2 are read; higher bits are ignored. A value of 3 gives "Wi-Fi,
             // BlueTooth", and 7 adds the mobile broadband text after a second comma.
-            BitVector32 Tempbits = new BitVector32((int)SwitchStatus);
+            BitVector32 Tempbits = new BitVector32(SwitchStatus);
           
             int WiFiMask = BitVector32.CreateMask(0);       //wifi
             int BlueToothMask = BitVector32.CreateMask(1);       //bt
@@ -916,7 +913,7 @@ namespace QSUI
                     ProcessStartInfo l_ProcessInfo = new ProcessStartInfo(l_FilePath, "/open");
                    Process.Start(l_ProcessInfo);
                 }
-                catch (Exception err)
+                catch (Exception)
                 {
 
                 }
@@ -932,7 +929,7 @@ namespace QSUI
                     ProcessStartInfo l_ProcessInfo = new ProcessStartInfo(l_FilePath, "/open");
                     Process.Start(l_ProcessInfo);
                 }
-                catch (Exception err)
+                catch (Exception)
                 { }
             }
 
@@ -1059,8 +1056,7 @@ namespace QSUI
 
             while (Index < services.Length)
             {
-                string Name;
-                Name = services[Index].ServiceName.Trim().ToUpper();
+                string Name = services[Index].ServiceName.Trim().ToUpper();
                 if (Name == "NICCONFIGSVC")
                 {
                     string Status = services[Index].Status.ToString().Trim().ToUpper();
