@@ -884,10 +884,7 @@ namespace QSUI
         {
             if (Link2.Text.Length > 1)
             {
-                if (Link2.Text.Length > 1)
-                {
-                    Mystart(AppList[MasterList.SelectedIndex, 1]);
-                }
+                Mystart(AppList[MasterList.SelectedIndex, 1]);
             }
         }
 
@@ -895,10 +892,7 @@ namespace QSUI
         {
             if (Link3.Text.Length > 1)
             {
-                if (Link3.Text.Length > 1)
-                {
-                    Mystart(AppList[MasterList.SelectedIndex, 2]);
-                }
+                Mystart(AppList[MasterList.SelectedIndex, 2]);
             }
         }
 
