@@ -95,13 +95,13 @@ namespace QSUI
         /// </summary>
         private static ArrayList g_RegListFound = new ArrayList();
 
-        private static string[] CatList = new string[3];
-        private static string[] ParmList = new string[3] { "Network", "Display", "System" };
-        private static string[] MainDesc = new string[3];
-        private static string[] ImageList = new string[3] { "network_sq2_256.png", "Display256.png", "system_info_blue_256.png" };
-        private static string[,] ButtonList = new string[3, MaxRightSideButtons];     //buttons, three catigories, 4 per catigory
-        private static string[,] AppList = new string[3, MaxRightSideButtons];
-        private static string[,] DescList = new string[3, MaxRightSideButtons];
+        private static string[] CatList = new string[MaxLeftSideButtons];
+        private static string[] ParmList = new string[MaxLeftSideButtons] { "Network", "Display", "System" };
+        private static string[] MainDesc = new string[MaxLeftSideButtons];
+        private static string[] ImageList = new string[MaxLeftSideButtons] { "network_sq2_256.png", "Display256.png", "system_info_blue_256.png" };
+        private static string[,] ButtonList = new string[MaxLeftSideButtons, MaxRightSideButtons];     //buttons, three catigories, 4 per catigory
+        private static string[,] AppList = new string[MaxLeftSideButtons, MaxRightSideButtons];
+        private static string[,] DescList = new string[MaxLeftSideButtons, MaxRightSideButtons];
 
         private static string ns = "QSUI";
         public bool StatusOkToCall = true;
@@ -119,13 +119,13 @@ namespace QSUI
 
         public void Localizer()
         {
-            CatList[0] = LocRM.GetString("IDS_QSUI_Catagory_NETWORK");
-            CatList[1] = LocRM.GetString("IDS_QSUI_Catagory_DISPLAY");
-            CatList[2] = LocRM.GetString("IDS_QSUI_Catagory_SYSTEM");
+            CatList[NetSection] = LocRM.GetString("IDS_QSUI_Catagory_NETWORK");
+            CatList[DisplaySection] = LocRM.GetString("IDS_QSUI_Catagory_DISPLAY");
+            CatList[SystemSection] = LocRM.GetString("IDS_QSUI_Catagory_SYSTEM");
 
-            MainDesc[0] = LocRM.GetString("IDS_QSUI_Network_Description");
-            MainDesc[1] = LocRM.GetString("IDS_QSUI_Display_Description");
-            MainDesc[2] = LocRM.GetString("IDS_QSUI_System_Information_Description");
+            MainDesc[NetSection] = LocRM.GetString("IDS_QSUI_Network_Description");
+            MainDesc[DisplaySection] = LocRM.GetString("IDS_QSUI_Display_Description");
+            MainDesc[SystemSection] = LocRM.GetString("IDS_QSUI_System_Information_Description");
             ReturnToMClink.Text = LocRM.GetString("IDS_MOB_CENTER");
         }
 
@@ -683,7 +683,7 @@ namespace QSUI
         /// </summary>
         public void SetButtons()
         {
-            int NumSection = 0; //NetSection = 0, DisplaySection = 1, SystemSection = 2;
+            int NumSection = NetSection; //NetSection = 0, DisplaySection = 1, SystemSection = 2;
             int NumButton = 0;
             // Location profiles need both flags unless "all" was passed on the command line.
             if ((g_RegListFound.Contains("LocationProfiler") == true && g_RegListFound.Contains("LocationProfiler_Support") == true) || ShowAllOptions == true)   //LP
