@@ -51,7 +51,7 @@ namespace QSUI.Tests
         [Fact]
         public void EveryCategoryPictureIsEmbeddedUnderTheNameMyGetResourceBuilds()
         {
-            var list = Regex.Match(WindowCode, @"ImageList = new string\[\w+\] \{([^}]*)\}").Groups[1].Value;
+            var list = Regex.Match(WindowCode, @"ImageList = new string\[MaxLeftSideButtons\] \{([^}]*)\}").Groups[1].Value;
             var pictures = Regex.Matches(list, @"""([^""]+)""").Select(m => m.Groups[1].Value).ToList();
             Assert.Equal(3, pictures.Count);
             foreach (var picture in pictures)
